@@ -44,6 +44,7 @@ namespace DotSpatial.Plugins.PelsaVex
 			_comboBoxValues = new List<object>();
 
 			KeyDown += comboBox_KeyDown;
+			SelectedIndexChanged += comboBox1_SelectedIndexChanged;
 		}
 
         #endregion
@@ -339,6 +340,7 @@ namespace DotSpatial.Plugins.PelsaVex
 			if (e.KeyCode == Keys.Delete) {
 				// Pressing Delete clears the selection. The setter ignores the assigned list.
 				SelectedValues = new List<object>();
+				SelectedIndex = -1;
 			} 
 		}
 		#endregion

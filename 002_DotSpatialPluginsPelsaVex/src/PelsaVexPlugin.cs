@@ -327,7 +327,7 @@ namespace DotSpatial.Plugins.PelsaVex
             message = "";
             try
             {
-                Dns.GetHostEntry("www.google.com");
+                Dns.GetHostEntry(Properties.Settings.Default.InternetCheckHost);
                 return true;
             }
             catch (SocketException)
@@ -831,7 +831,7 @@ namespace DotSpatial.Plugins.PelsaVex
             }
 
             removeBrutileLayer(info);
-            IMapLayer layer = getPredefinedLayer(info.LegendText, authorityCode);
+            IMapLayer layer = getPredefinedLayer(info.ComboBoxItem, authorityCode);
             if (layer != null && !(info.TileSource is HeurekaTileSources.EmptyTileSource))
             {
                 App.Map.Layers.Add(layer);
