@@ -72,7 +72,7 @@ namespace Tests
                 var parts = Shapefile.ReadAllFeatures(F("zones.shp"))
                     .Select(p => Invariant($"{p.Attributes["StandId"]}:{p.Attributes["Edgezone"]}:{p.Geometry.Area / 10000:0.####}"));
                 Assert.Equal(new[] { "1:0:0.9", "1:2:0.1", "2:0:0.65", "2:2:0.1", "2:3:0.25" }, parts);
-                Assert.Equal(new[] { "StandId;Area;Volume;Edgezone", "1;0.9;150;0", "1;0.1;150;2", "2;0.65;200;0", "2;0.1;200;2", "2;0.25;200;3" },
+                Assert.Equal(new[] { "StandId;Area;Volume", "1;0.9;150", "1;0.1;150", "2;0.65;200", "2;0.1;200", "2;0.25;200" },
                     File.ReadAllLines(F("zones.csv")));
 
                 // The next opening shows the buffer layers again; Cancel gives no result.

@@ -34,15 +34,15 @@ namespace Teldevex.Heureka.Geoprocessing.BufferZones
     /// the stand id column is the one named like the shapefile's id column, else the first one;
     /// the area column is the first whose header starts with "Area" (e.g. Area, Areal, Area_ha),
     /// written in hectares with '.' as decimal point. Each part gets a copy of its stand's row with
-    /// the part's own area and its <c>Edgezone</c> (a column added when missing). Parts of stands
-    /// missing from the register get no row.</item>
+    /// the part's own area, in the order of the shapefile's parts. Parts of stands missing from the
+    /// register get no row.</item>
     /// </list>
     /// </remarks>
     public class BufferZoneSplitter
     {
         #region Fields
 
-        /// <summary>Name of the field and column telling the part's zone.</summary>
+        /// <summary>Name of the field telling the part's zone.</summary>
         public const string EdgezoneFieldName = "Edgezone";
 
         /// <summary>Parts smaller than this (square metres) are dropped as empty.</summary>
@@ -188,14 +188,13 @@ namespace Teldevex.Heureka.Geoprocessing.BufferZones
             {
                 throw new InvalidDataException("The stand register has no area column (a header starting with \"Area\").");
             }
-            int edgezoneIndex = header.FindIndex(h => h.Equals(EdgezoneFieldName, StringComparison.OrdinalIgnoreCase));
-            var output = new List<string> { edgezoneIndex < 0 ? lines[0] + separator + EdgezoneFieldName : lines[0] };
+            var output = new List<string> { lines[0] };
 
             var rows = new Dictionary<string, string[]>();
             foreach (var line in lines.Skip(1))
             {
                 var row = line.Split(separator);
-                Array.Resize(ref row, Math.Max(row.Length, edgezoneIndex < 0 ? header.Count + 1 : header.Count));
+                Array.Resize(ref row, Math.Max(row.Length, header.Count));
                 string id = row[idIndex]?.Trim().Trim('"');
                 if (id != null && !rows.ContainsKey(id))
                 {
@@ -212,7 +211,6 @@ namespace Teldevex.Heureka.Geoprocessing.BufferZones
                 }
                 var row = (string[])standRow.Clone();
                 row[areaIndex] = (part.Geometry.Area / 10000).ToString("0.####", CultureInfo.InvariantCulture);
-                row[edgezoneIndex < 0 ? header.Count : edgezoneIndex] = part.Attributes[EdgezoneFieldName].ToString();
                 output.Add(string.Join(separator.ToString(), row));
             }
             File.WriteAllLines(newCsvFile, output);
