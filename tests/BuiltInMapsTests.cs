@@ -1,223 +1,152 @@
-using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Drawing;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Resources;
 using System.Windows.Forms;
 using DotSpatial.Controls;
 using DotSpatial.Plugins.PelsaVex;
+using DotSpatial.Plugins.PelsaVex.Properties;
 using DotSpatial.Projections;
 using Xunit;
 using static DotSpatial.Plugins.PelsaVex.PelsaVexEnums;
 
-namespace Tests;
-
-/// <summary>Jobs P2, P3, P4, P7, P9: the built-in background maps in the example host, served by the tile server stand-in.</summary>
-public class BuiltInMapsTests : IDisposable
+namespace Tests
 {
-    #region Fields and setup
-
-    private readonly TileServer.Server _server;
-    private readonly Dictionary<string, object> _oldSettings;
-
-    /// <summary>The plug-in's user settings (internal to it).</summary>
-    private static readonly SettingsBase _settings = (SettingsBase)typeof(PelsaVexPlugin).Assembly
-        .GetType("DotSpatial.Plugins.PelsaVex.Properties.Settings").GetProperty("Default").GetValue(null);
-
-    /// <summary>The user's saved WMS and WMTS connections, set aside while a test runs.</summary>
-    private static readonly string _savedConnections = Path.Combine(Application.LocalUserAppDataPath, "BruTileLayer");
-
-    /// <summary>Sets saved connections aside, starts the tile server on a free port and points the plug-in's settings at it.</summary>
-    public BuiltInMapsTests()
+    /// <summary>Jobs P2, P3, P4, P7, P9: the built-in background maps in the example host, served by the tile server stand-in.</summary>
+    public class BuiltInMapsTests : MapServiceTests
     {
-        if (Directory.Exists(_savedConnections)) Directory.Move(_savedConnections, _savedConnections + ".aside");
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        _server = new TileServer.Server(port);
-        _server.Start();
-        string url = $"http://127.0.0.1:{port}/", wms = "/wms?service=WMS&request=GetCapabilities";
-        var values = new Dictionary<string, object>
+        #region Tests
+
+        [Fact]
+        public void P2_OpeningTheDropDownListsTheBuiltInMaps()
         {
-            { "SKS_Skogsdataportalen_GetCapabilities_Url", url + "sks" + wms }, { "Lmv_AllmannaKartor_SLU_GetCapabilties_Url", url + "lmv" + wms },
-            { "NV_Natura2000_GetCapabilties_Url", url + "nv" + wms }, { "Topowebb_GetCapabilities_Url", url + "topowebb/{0}/wmts?service=WMTS&request=GetCapabilities" },
-            { "InternetCheckHost", "localhost" }
-        };
-        _oldSettings = values.Keys.ToDictionary(k => k, k => _settings[k]);
-        foreach (var value in values) _settings[value.Key] = value.Value;
-    }
+            using (var form = new Host.MainForm())
+            {
+                press(form);
+                Assert.Equal(new[] { None, ContortaCultivation, Mountainmap, Montane, Orthophoto, Roadmap, TerrainMap, Natura2000 }.Select(name),
+                    combo(form).Items.Cast<object>().Select(i => i.ToString()).Take(8));
+                Assert.DoesNotContain(name(Topowebb), combo(form).Items.Cast<object>());
+                Assert.Equal(name(OtherLayer), combo(form).Items.Cast<object>().Last());
+            }
 
-    /// <summary>Stops the tile server and puts the settings and saved connections back.</summary>
-    public void Dispose()
-    {
-        _server.Stop();
-        foreach (var old in _oldSettings) _settings[old.Key] = old.Value;
-        if (Directory.Exists(_savedConnections)) Directory.Delete(_savedConnections, true);
-        if (Directory.Exists(_savedConnections + ".aside")) Directory.Move(_savedConnections + ".aside", _savedConnections);
-    }
-
-    #endregion
-
-    #region Tests
-
-    [Fact]
-    public void P2_OpeningTheDropDownListsTheBuiltInMaps()
-    {
-        using (var form = new Host.MainForm())
-        {
-            press(combo(form));
-            Assert.Equal(new[] { None, ContortaCultivation, Mountainmap, Montane, Orthophoto, Roadmap, TerrainMap, Natura2000 }.Select(name),
-                combo(form).Items.Cast<object>().Select(i => i.ToString()).Take(8));
-            Assert.DoesNotContain(name(Topowebb), combo(form).Items.Cast<object>());
-            Assert.Equal(name(OtherLayer), combo(form).Items.Cast<object>().Last());
+            Settings.Default.InternetCheckHost = "no-such-host.invalid";
+            using (var form = new Host.MainForm())
+            {
+                string caption = null, text = null;
+                Ui.OnNextForm(box => { caption = box.Text; text = messageOf(box); box.Close(); });
+                press(form);
+                Assert.Equal(Resources.PelsaVexPlugin_TryAgainLater, caption);
+                Assert.Equal(Resources.PelsaVexPlugin_NoInternetAcces, text);
+            }
         }
 
-        _settings["InternetCheckHost"] = "no-such-host.invalid";
-        using (var form = new Host.MainForm())
+        [Fact]
+        public void P3_PickingABuiltInMapAddsItsLayerAtTheBottom()
         {
-            string caption = null, text = null;
-            Ui.OnNextForm(box => { caption = box.Text; text = messageOf(box); box.Close(); });
-            press(combo(form));
-            Assert.Equal(resource("PelsaVexPlugin_TryAgainLater"), caption);
-            Assert.Equal(resource("PelsaVexPlugin_NoInternetAcces"), text);
-        }
-    }
+            using (var form = new Host.MainForm())
+            {
+                int changes = 0;
+                form.PelsaVexPlugin.WebMapChanged += (s, e) => changes++;
+                form.Map.Layers.Add(new MapGroup { LegendText = "data" });
+                press(form);
 
-    [Fact]
-    public void P3_PickingABuiltInMapAddsItsLayerAtTheBottom()
-    {
-        using (var form = new Host.MainForm())
+                pick(form, name(Orthophoto));
+                var orthophoto = Assert.IsType<BruTileLayer>(form.Map.Layers[0]);
+                Assert.Equal(name(Orthophoto), orthophoto.LegendText);
+                Assert.Equal(1, changes);
+                Assert.True(drawsSomething(form.Map), "the orthophoto tiles are drawn");
+
+                pick(form, name(Natura2000));
+                var group = Assert.Single(form.Map.Layers.OfType<BrutileLayerMapGroup>());
+                Assert.Equal(2, group.Layers.OfType<BruTileLayer>().Count());
+                Assert.Equal("data", form.Map.Layers.Last().LegendText);
+                Assert.Equal(2, changes);
+
+                // Skogsstyrelsen's service offers no EPSG:3857: the user is told, and no layer comes.
+                form.Map.Projection = ProjectionInfo.FromEpsgCode(3857);
+                int count = form.Map.Layers.Count;
+                string text = null;
+                Ui.OnNextForm(box => { text = messageOf(box); box.Close(); });
+                pick(form, name(Montane));
+                Assert.Contains("EPSG:3857", text);
+                Assert.Equal(count, form.Map.Layers.Count);
+            }
+        }
+
+        [Fact]
+        public void P4_NoneRemovesEveryBackgroundLayer()
         {
-            int changes = 0;
-            form.PelsaVexPlugin.WebMapChanged += (s, e) => changes++;
-            form.Map.Layers.Add(new MapGroup { LegendText = "data" });
-            press(combo(form));
+            using (var form = new Host.MainForm())
+            {
+                form.Map.Layers.Add(new MapGroup { LegendText = "data" });
+                press(form);
+                pick(form, name(Orthophoto));
+                pick(form, name(Natura2000));
+                Assert.Equal(3, form.Map.Layers.Count);
 
-            pick(form, name(Orthophoto));
-            var orthophoto = Assert.IsType<BruTileLayer>(form.Map.Layers[0]);
-            Assert.Equal(name(Orthophoto), orthophoto.LegendText);
-            Assert.Equal(1, changes);
-            Assert.True(drawsSomething(form.Map), "the orthophoto tiles are drawn");
-
-            pick(form, name(Natura2000));
-            var group = Assert.Single(form.Map.Layers.OfType<BrutileLayerMapGroup>());
-            Assert.Equal(2, group.Layers.OfType<BruTileLayer>().Count());
-            Assert.Equal("data", form.Map.Layers.Last().LegendText);
-            Assert.Equal(2, changes);
-
-            // Skogsstyrelsen's service offers no EPSG:3857: the user is told, and no layer comes.
-            form.Map.Projection = ProjectionInfo.FromEpsgCode(3857);
-            int count = form.Map.Layers.Count;
-            string text = null;
-            Ui.OnNextForm(box => { text = messageOf(box); box.Close(); });
-            pick(form, name(Montane));
-            Assert.Contains("EPSG:3857", text);
-            Assert.Equal(count, form.Map.Layers.Count);
+                pick(form, name(None));
+                Assert.Equal("data", Assert.Single(form.Map.Layers).LegendText);
+            }
         }
-    }
 
-    [Fact]
-    public void P4_NoneRemovesEveryBackgroundLayer()
-    {
-        using (var form = new Host.MainForm())
+        [Fact]
+        public void P7_ProjectionChangeMakesTheBackgroundLayersAgain()
         {
-            form.Map.Layers.Add(new MapGroup { LegendText = "data" });
-            press(combo(form));
-            pick(form, name(Orthophoto));
-            pick(form, name(Natura2000));
-            Assert.Equal(3, form.Map.Layers.Count);
+            using (var form = new Host.MainForm())
+            {
+                press(form);
+                pick(form, name(Orthophoto));
+                pick(form, name(Natura2000));
+                var before = form.Map.Layers.ToList();
 
-            pick(form, name(None));
-            Assert.Equal("data", Assert.Single(form.Map.Layers).LegendText);
+                form.Map.Projection = ProjectionInfo.FromEpsgCode(3857);
+                var orthophoto = Assert.Single(form.Map.Layers.OfType<BruTileLayer>());
+                Assert.DoesNotContain(orthophoto, before);
+                Assert.Equal("EPSG:3857", orthophoto.Configuration.TileSource.Schema.Srs);
+                var group = Assert.Single(form.Map.Layers.OfType<BrutileLayerMapGroup>());
+                Assert.DoesNotContain(group, before);
+                Assert.All(group.Layers.Cast<BruTileLayer>(), l => Assert.Equal("EPSG:3857", l.Configuration.TileSource.Schema.Srs));
+            }
         }
-    }
 
-    [Fact]
-    public void P7_ProjectionChangeMakesTheBackgroundLayersAgain()
-    {
-        using (var form = new Host.MainForm())
+        [Fact]
+        public void P9_HostCallsChooseTheWebMap()
         {
-            press(combo(form));
-            pick(form, name(Orthophoto));
-            pick(form, name(Natura2000));
-            var before = form.Map.Layers.ToList();
+            using (var form = new Host.MainForm())
+            {
+                form.PelsaVexPlugin.SetApiKeys(new Dictionary<string, string> { { "Topowebb", "test-key" } });
+                press(form);
+                Assert.Contains(name(Topowebb), combo(form).Items.Cast<object>());
 
-            form.Map.Projection = ProjectionInfo.FromEpsgCode(3857);
-            var orthophoto = Assert.Single(form.Map.Layers.OfType<BruTileLayer>());
-            Assert.DoesNotContain(orthophoto, before);
-            Assert.Equal("EPSG:3857", orthophoto.Configuration.TileSource.Schema.Srs);
-            var group = Assert.Single(form.Map.Layers.OfType<BrutileLayerMapGroup>());
-            Assert.DoesNotContain(group, before);
-            Assert.All(group.Layers.Cast<BruTileLayer>(), l => Assert.Equal("EPSG:3857", l.Configuration.TileSource.Schema.Srs));
+                form.PelsaVexPlugin.SetCurrentWebMap(name(Topowebb));
+                Assert.Equal(name(Topowebb), form.PelsaVexPlugin.GetCurrentWebMap());
+                Assert.Equal(name(Topowebb), Assert.IsType<BruTileLayer>(form.Map.Layers[0]).LegendText);
+                Assert.True(drawsSomething(form.Map), "the Topowebb tiles are drawn");
+
+                form.PelsaVexPlugin.SetCurrentWebMap((int)Roadmap);
+                Assert.Equal(name(Roadmap), form.PelsaVexPlugin.GetCurrentWebMap());
+                Assert.Contains(form.Map.Layers, l => l.LegendText == name(Roadmap));
+            }
         }
-    }
 
-    [Fact]
-    public void P9_HostCallsChooseTheWebMap()
-    {
-        using (var form = new Host.MainForm())
+        #endregion
+
+        #region Helpers
+
+        private static string name(PelsaVexEnums map) => ResourceEnumConverter.ConvertToString(map);
+
+        /// <summary>Draws the map as the screen would and tells whether any pixel is coloured.</summary>
+        private static bool drawsSomething(Map map)
         {
-            form.PelsaVexPlugin.SetApiKeys(new Dictionary<string, string> { { "Topowebb", "test-key" } });
-            press(combo(form));
-            Assert.Contains(name(Topowebb), combo(form).Items.Cast<object>());
-
-            form.PelsaVexPlugin.SetCurrentWebMap(name(Topowebb));
-            Assert.Equal(name(Topowebb), form.PelsaVexPlugin.GetCurrentWebMap());
-            Assert.Equal(name(Topowebb), Assert.IsType<BruTileLayer>(form.Map.Layers[0]).LegendText);
-            Assert.True(drawsSomething(form.Map), "the Topowebb tiles are drawn");
-
-            form.PelsaVexPlugin.SetCurrentWebMap((int)Roadmap);
-            Assert.Equal(name(Roadmap), form.PelsaVexPlugin.GetCurrentWebMap());
-            Assert.Contains(form.Map.Layers, l => l.LegendText == name(Roadmap));
+            using (var bitmap = new Bitmap(map.Width, map.Height))
+            {
+                map.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
+                for (int x = 0; x < bitmap.Width; x += 7)
+                    for (int y = 0; y < bitmap.Height; y += 7)
+                        if (bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb()) return true;
+                return false;
+            }
         }
+
+        #endregion
     }
-
-    #endregion
-
-    #region Helpers
-
-    private static string name(PelsaVexEnums map) => ResourceEnumConverter.ConvertToString(map);
-
-    private static string resource(string key) =>
-        new ResourceManager("DotSpatial.Plugins.PelsaVex.Properties.Resources", typeof(PelsaVexPlugin).Assembly).GetString(key);
-
-    private static ToolStripComboBox combo(Host.MainForm form) => (ToolStripComboBox)form.HeaderStrip.Items["PelsaVexDropDown"];
-
-    /// <summary>Presses the drop-down's box with the mouse.</summary>
-    private static void press(ToolStripComboBox box) =>
-        typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-            .Invoke(box.ComboBox, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
-
-    /// <summary>Picks an item in the open drop-down list, which then closes.</summary>
-    private static void pick(Host.MainForm form, string item)
-    {
-        combo(form).DroppedDown = true;
-        combo(form).SelectedItem = item;
-        combo(form).DroppedDown = false;
-    }
-
-    /// <summary>The text of a message box (Mono keeps it in a field; it draws the text itself).</summary>
-    private static string messageOf(Form box) =>
-        box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box) as string ?? box.Text;
-
-    /// <summary>Draws the map as the screen would and tells whether any pixel is coloured.</summary>
-    private static bool drawsSomething(Map map)
-    {
-        using (var bitmap = new Bitmap(map.Width, map.Height))
-        {
-            map.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
-            for (int x = 0; x < bitmap.Width; x += 7)
-                for (int y = 0; y < bitmap.Height; y += 7)
-                    if (bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb()) return true;
-            return false;
-        }
-    }
-
-    #endregion
 }

@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
-using System.Threading;
 using System.Windows.Forms;
 using DotSpatial.Plugins.PelsaVex;
 using DotSpatial.Plugins.PelsaVex.Configuration.Forms;
@@ -14,163 +10,118 @@ using DotSpatial.Plugins.PelsaVex.WMS;
 using DotSpatial.Plugins.PelsaVex.WMTS;
 using Xunit;
 using R = DotSpatial.Plugins.PelsaVex.Properties.Resources;
-using S = DotSpatial.Plugins.PelsaVex.Properties.Settings;
 
-namespace Tests;
-
-/// <summary>Jobs P5 and P6: Other layer's WMS and WMTS connections, and the saved ones in the drop-down.</summary>
-public class OtherLayerTests : IDisposable
+namespace Tests
 {
-    private static readonly string _saved = Path.Combine(Application.LocalUserAppDataPath, "BruTileLayer");
-    private readonly TileServer.Server _server;
-    private readonly string _url;
-
-    /// <summary>Starts the tile server on a free port, points the settings at it, forgets saved connections.</summary>
-    public OtherLayerTests()
+    /// <summary>Jobs P5 and P6: Other layer's WMS and WMTS connections, and the saved ones in the drop-down.</summary>
+    public class OtherLayerTests : MapServiceTests
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        _url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
-        probe.Stop();
-        _server = new TileServer.Server(new Uri(_url).Port);
-        _server.Start();
-        S.Default.SKS_Skogsdataportalen_GetCapabilities_Url = _url + "sks/wms";
-        S.Default.Lmv_AllmannaKartor_SLU_GetCapabilties_Url = _url + "lmv/wms";
-        S.Default.NV_Natura2000_GetCapabilties_Url = _url + "nv/wms";
-        S.Default.InternetCheckHost = "localhost";
-        foreach (var file in new[] { "PelsaVexWms.bin", "wmts.config" }) File.Delete(Path.Combine(_saved, file));
-    }
-
-    public void Dispose() => _server.Stop();
-
-    [Fact]
-    public void P5_OtherLayerMakesConnectionsAndAddsTheirLayers()
-    {
-        using var form = new Host.MainForm();
-        string editedServer = null, details = null;
-        Ui.OnNextForm(dialog =>
+        [Fact]
+        public void P5_OtherLayerMakesConnectionsAndAddsTheirLayers()
         {
-            Ui.OnNextForm(f => fillWms(f, "Ortofoto", "EPSG:3006"));
-            click(dialog, "_btnNewWmsConnection");
-            Ui.OnNextForm(f => { editedServer = find(f, "tbServer").Text; fillWms(f, "Ortofoto", "EPSG:3857"); });
-            click(dialog, "_btnEditWmsConnection");
-            details = find(dialog, "_labelNameValue").Text + " " + find(dialog, "_labelCrsValue").Text;
-            click(dialog, "btnAddWms");
-            click(dialog, "btnOk");
-        });
-        press(form);
-        pick(form, R.PelsaVexEnums_OtherLayer);
-        Assert.Equal(_url + "lmv/wms", editedServer);
-        Assert.Equal("Ortofoto EPSG:3857", details);
-        Assert.Equal("EPSG:3857", Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource.Schema.Srs);
-        Assert.True(File.Exists(Path.Combine(_saved, "PelsaVexWms.bin")));
+            using var form = new Host.MainForm();
+            string editedServer = null, details = null;
+            Ui.OnNextForm(dialog =>
+            {
+                Ui.OnNextForm(f => fillWms(f, "Ortofoto", "EPSG:3006"));
+                click(dialog, "_btnNewWmsConnection");
+                Ui.OnNextForm(f => { editedServer = find(f, "tbServer").Text; fillWms(f, "Ortofoto", "EPSG:3857"); });
+                click(dialog, "_btnEditWmsConnection");
+                details = find(dialog, "_labelNameValue").Text + " " + find(dialog, "_labelCrsValue").Text;
+                click(dialog, "btnAddWms");
+                click(dialog, "btnOk");
+            });
+            press(form);
+            pick(form, R.PelsaVexEnums_OtherLayer);
+            Assert.Equal(_url + "lmv/wms", editedServer);
+            Assert.Equal("Ortofoto EPSG:3857", details);
+            Assert.Equal("EPSG:3857", Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource.Schema.Srs);
+            Assert.True(File.Exists(Path.Combine(_saved, "PelsaVexWms.bin")));
 
-        int listed = 0;
-        Ui.OnNextForm(dialog =>
-        {
-            ((TabControl)find(dialog, "_tabControlConfiguration")).SelectedIndex = 1;
-            Ui.OnNextForm(f => { find(f, "tbName").Text = "Topo"; find(f, "tbUrl").Text = _url + "topowebb/key/wmts"; click(f, "btnOK"); });
-            click(dialog, "btnNewWmts");
-            var layers = (ListView)find(dialog, "lvwWmtsLayers");
-            waitFor(() => layers.Items.Count > 0);
-            click(dialog, "btnConnectWmts");
-            listed = layers.Items.Count;
-            layers.Items.Cast<ListViewItem>().First(i => i.SubItems[6].Text.Contains("3006")).Selected = true;
-            click(dialog, "btnAddWmts");
-            click(dialog, "btnOk");
-        });
-        pick(form, R.PelsaVexEnums_OtherLayer);
-        Assert.Equal(2, listed);
-        Assert.Contains("3006", Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource.Schema.Srs);
-        Assert.Contains("Topo|" + _url + "topowebb/key/wmts", File.ReadAllText(Path.Combine(_saved, "wmts.config")));
-    }
-
-    [Fact]
-    public void P5_OkOnNewWmsConnectionNamesWhatIsMissing()
-    {
-        using var f = new WMSServerParameters(null);
-        f.Show();
-        string okMessage()
-        {
-            string text = null;
-            Ui.OnNextForm(box => { text = messageOf(box); box.Close(); });
-            click(f, "btnOK");
-            return text;
+            int listed = 0;
+            Ui.OnNextForm(dialog =>
+            {
+                ((TabControl)find(dialog, "_tabControlConfiguration")).SelectedIndex = 1;
+                Ui.OnNextForm(f => { find(f, "tbName").Text = "Topo"; find(f, "tbUrl").Text = _url + "topowebb/key/wmts"; click(f, "btnOK"); });
+                click(dialog, "btnNewWmts");
+                var layers = (ListView)find(dialog, "lvwWmtsLayers");
+                waitFor(() => layers.Items.Count > 0);
+                click(dialog, "btnConnectWmts");
+                listed = layers.Items.Count;
+                layers.Items.Cast<ListViewItem>().First(i => i.SubItems[6].Text.Contains("3006")).Selected = true;
+                click(dialog, "btnAddWmts");
+                click(dialog, "btnOk");
+            });
+            pick(form, R.PelsaVexEnums_OtherLayer);
+            Assert.Equal(2, listed);
+            Assert.Contains("3006", Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource.Schema.Srs);
+            Assert.Contains("Topo|" + _url + "topowebb/key/wmts", File.ReadAllText(Path.Combine(_saved, "wmts.config")));
         }
 
-        Assert.Equal(R.WMSServerParameters_btnOK_Click_Select_server_to_view_, okMessage());
-        find(f, "tbServer").Text = _url + "lmv/wms";
-        click(f, "btnGetCapabilities");
-        Assert.Equal(R.WMSServerParameters_btnOK_Click_Select_layer_to_view_, okMessage());
-        var tree = (TreeView)find(f, "tvLayers");
-        tree.SelectedNode = tree.Nodes.Find("Vagkartan", true)[0];
-        Assert.Equal(R.WMSServerParameters_btnOK_Click_Select_CRS_to_view_, okMessage());
+        [Fact]
+        public void P5_OkOnNewWmsConnectionNamesWhatIsMissing()
+        {
+            using var f = new WMSServerParameters(null);
+            f.Show();
+            string okMessage()
+            {
+                string text = null;
+                Ui.OnNextForm(box => { text = messageOf(box); box.Close(); });
+                click(f, "btnOK");
+                return text;
+            }
+
+            Assert.Equal(R.WMSServerParameters_btnOK_Click_Select_server_to_view_, okMessage());
+            find(f, "tbServer").Text = _url + "lmv/wms";
+            click(f, "btnGetCapabilities");
+            Assert.Equal(R.WMSServerParameters_btnOK_Click_Select_layer_to_view_, okMessage());
+            var tree = (TreeView)find(f, "tvLayers");
+            tree.SelectedNode = tree.Nodes.Find("Vagkartan", true)[0];
+            Assert.Equal(R.WMSServerParameters_btnOK_Click_Select_CRS_to_view_, okMessage());
+        }
+
+        [Fact]
+        public void P6_SavedConnectionsAreListedAndAddTheirLayers()
+        {
+            var wms = new WmsInfo { ServerUrl = _url + "lmv/wms", CRS = "EPSG:3006", WmsCapabilities = WmsInfo.ReadCapabilities(_url + "lmv/wms", null) };
+            wms.Layer = WmsInfo.AllLayers(wms.WmsCapabilities.Capability.Layer).First(l => l.Name == "Vagkartan");
+            Directory.CreateDirectory(_saved);
+            using (var file = File.Create(Path.Combine(_saved, "PelsaVexWms.bin")))
+                new BinaryFormatter().Serialize(file, new List<WmsInfoInfo> { new WmsInfoInfo(wms) });
+            var topo = new WmtsConnectionInfo { Name = "Topo", Url = _url + "topowebb/key/wmts" };
+            WmtsConnectionInfo.WriteToFile(topo, new[] { topo });
+
+            using var form = new Host.MainForm();
+            press(form);
+            var items = combo(form).Items;
+            waitFor(() => items.OfType<TileSourceContainer>().Count() == 2);
+            Assert.Equal(wms.Layer.Title, items.OfType<WmsInfo>().Single().ToString());
+            var wmts = items.OfType<TileSourceContainer>().First(t => t.TileSource.Schema.Srs.Contains("3006"));
+            Assert.Equal("Topo - " + wmts.TileSource.Name, wmts.ToString());
+
+            pick(form, items.OfType<WmsInfo>().Single());
+            Assert.Equal(wms.Layer.Title, Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource.Name);
+            pick(form, wmts);
+            Assert.Same(wmts.TileSource, Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource);
+        }
+
+        #region Helpers
+
+        private static Control find(Control parent, string name) => parent.Controls.Find(name, true).Single();
+
+        private static void click(Control parent, string name) => ((Button)find(parent, name)).PerformClick();
+
+        /// <summary>Fills WMSServerParameters and presses OK.</summary>
+        private void fillWms(Form f, string layer, string crs)
+        {
+            find(f, "tbServer").Text = _url + "lmv/wms";
+            click(f, "btnGetCapabilities");
+            var tree = (TreeView)find(f, "tvLayers");
+            tree.SelectedNode = tree.Nodes.Find(layer, true)[0];
+            ((ComboBox)find(f, "cbCRS")).SelectedItem = crs;
+            click(f, "btnOK");
+        }
+
+        #endregion
     }
-
-    [Fact]
-    public void P6_SavedConnectionsAreListedAndAddTheirLayers()
-    {
-        var wms = new WmsInfo { ServerUrl = _url + "lmv/wms", CRS = "EPSG:3006", WmsCapabilities = WmsInfo.ReadCapabilities(_url + "lmv/wms", null) };
-        wms.Layer = WmsInfo.AllLayers(wms.WmsCapabilities.Capability.Layer).First(l => l.Name == "Vagkartan");
-        Directory.CreateDirectory(_saved);
-        using (var file = File.Create(Path.Combine(_saved, "PelsaVexWms.bin")))
-            new BinaryFormatter().Serialize(file, new List<WmsInfoInfo> { new WmsInfoInfo(wms) });
-        var topo = new WmtsConnectionInfo { Name = "Topo", Url = _url + "topowebb/key/wmts" };
-        WmtsConnectionInfo.WriteToFile(topo, new[] { topo });
-
-        using var form = new Host.MainForm();
-        press(form);
-        var items = combo(form).Items;
-        waitFor(() => items.OfType<TileSourceContainer>().Count() == 2);
-        Assert.Equal(wms.Layer.Title, items.OfType<WmsInfo>().Single().ToString());
-        var wmts = items.OfType<TileSourceContainer>().First(t => t.TileSource.Schema.Srs.Contains("3006"));
-        Assert.Equal("Topo - " + wmts.TileSource.Name, wmts.ToString());
-
-        pick(form, items.OfType<WmsInfo>().Single());
-        Assert.Equal(wms.Layer.Title, Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource.Name);
-        pick(form, wmts);
-        Assert.Same(wmts.TileSource, Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource);
-    }
-
-    #region Helpers
-
-    private static ToolStripComboBox combo(Host.MainForm form) => (ToolStripComboBox)form.HeaderStrip.Items["PelsaVexDropDown"];
-
-    private static Control find(Control parent, string name) => parent.Controls.Find(name, true).Single();
-
-    private static void click(Control parent, string name) => ((Button)find(parent, name)).PerformClick();
-
-    /// <summary>Fills WMSServerParameters and presses OK.</summary>
-    private void fillWms(Form f, string layer, string crs)
-    {
-        find(f, "tbServer").Text = _url + "lmv/wms";
-        click(f, "btnGetCapabilities");
-        var tree = (TreeView)find(f, "tvLayers");
-        tree.SelectedNode = tree.Nodes.Find(layer, true)[0];
-        ((ComboBox)find(f, "cbCRS")).SelectedItem = crs;
-        click(f, "btnOK");
-    }
-
-    private static void press(Host.MainForm form) =>
-        typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-            .Invoke(combo(form).ComboBox, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
-
-    /// <summary>Picks an item in the open drop-down list (press opens it), which then closes.</summary>
-    private static void pick(Host.MainForm form, object item)
-    {
-        combo(form).DroppedDown = true;
-        combo(form).SelectedItem = item;
-        combo(form).DroppedDown = false;
-    }
-
-    private static void waitFor(Func<bool> condition)
-    {
-        for (var start = DateTime.Now; !condition() && DateTime.Now - start < TimeSpan.FromSeconds(10); Thread.Sleep(50)) Application.DoEvents();
-    }
-
-    /// <summary>The text of a message box (a field under Mono).</summary>
-    private static string messageOf(Form box) =>
-        box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box) as string ?? box.Text;
-
-    #endregion
 }

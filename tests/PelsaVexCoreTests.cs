@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using BruTile;
 using BruTile.Web;
@@ -12,116 +11,115 @@ using DotSpatial.Plugins.PelsaVex;
 using DotSpatial.Plugins.PelsaVex.Configuration;
 using Xunit;
 
-namespace Tests;
-
-/// <summary>Jobs P8, P9, P10 and the rules BrutileLayerManager rests on.</summary>
-public class PelsaVexCoreTests
+namespace Tests
 {
-    #region Tests
-
-    [Fact]
-    public void P8_TileCacheSettingsGoIntoTheProjectAndComeBack()
+    /// <summary>Jobs P8, P9, P10 and the rules BrutileLayerManager rests on.</summary>
+    public class PelsaVexCoreTests
     {
-        using var form = new Host.MainForm();
-        var settings = (BruTileLayerSettings)typeof(PelsaVexPlugin).GetField("Settings", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        string project = Path.GetTempFileName(), before = settings.PermaCacheRoot;
-        string saved = Path.Combine(Path.GetTempPath(), "P8TileCache");
-        try
+        #region Tests
+
+        [Fact]
+        public void P8_TileCacheSettingsGoIntoTheProjectAndComeBack()
         {
-            settings.PermaCacheRoot = saved;
-            form.App.SerializationManager.SaveProject(project);
-            Assert.Contains(saved, File.ReadAllText(project));
-            settings.PermaCacheRoot = "elsewhere";
-            form.App.SerializationManager.OpenProject(project);
-            Assert.Equal(saved, settings.PermaCacheRoot);
+            using var form = new Host.MainForm();
+            var settings = PelsaVexPlugin.Settings;
+            string project = Path.GetTempFileName(), before = settings.PermaCacheRoot;
+            string saved = Path.Combine(Path.GetTempPath(), "P8TileCache");
+            try
+            {
+                settings.PermaCacheRoot = saved;
+                form.App.SerializationManager.SaveProject(project);
+                Assert.Contains(saved, File.ReadAllText(project));
+                settings.PermaCacheRoot = "elsewhere";
+                form.App.SerializationManager.OpenProject(project);
+                Assert.Equal(saved, settings.PermaCacheRoot);
+            }
+            finally
+            {
+                settings.PermaCacheRoot = before;
+                File.Delete(project);
+            }
         }
-        finally
+
+        [Fact]
+        public void P9_GetAvailableWebMapsGivesTheEightBuiltInNames()
         {
-            settings.PermaCacheRoot = before;
-            File.Delete(project);
+            Assert.Equal(new[] { "Contorta cultivation", "Mountain map", "Montane", "Orthophoto", "Road map", "Terrain map", "Natura 2000", "Topowebb" },
+                PelsaVexPlugin.GetAvailableWebMaps());
         }
-    }
 
-    [Fact]
-    public void P9_GetAvailableWebMapsGivesTheEightBuiltInNames()
-    {
-        Assert.Equal(new[] { "Contorta cultivation", "Mountain map", "Montane", "Orthophoto", "Road map", "Terrain map", "Natura 2000", "Topowebb" },
-            PelsaVexPlugin.GetAvailableWebMaps());
-    }
-
-    [Fact]
-    public void P10_EnumToolStripComboBoxListsLocalizedNamesAndFollowsTheSelection()
-    {
-        using var box = new KeyedComboBox { EnumType = typeof(PelsaVexEnums) };
-        Assert.Equal(ResourceEnumConverter.GetValues(typeof(PelsaVexEnums)).Select(v => v.Value), box.Items.Cast<string>());
-        Assert.Equal("Other layer", box.Items[9]);
-        Assert.Null(ResourceEnumConverter.ConvertToString(FileAccess.Read));
-
-        box.SelectedIndex = 4;
-        Assert.Equal(PelsaVexEnums.Orthophoto, box.SelectedValue);
-        box.SelectedValue = PelsaVexEnums.Natura2000;
-        Assert.Equal("Natura 2000", box.SelectedItem);
-        box.Press(Keys.Delete);
-        Assert.Null(box.SelectedValue);
-        Assert.Equal(-1, box.SelectedIndex);
-    }
-
-    [Fact]
-    public void BrutileLayerManager_KeepsInfosAndSelectionInStepWithTheMap()
-    {
-        using var map = new Map();
-        var dropDown = new DropDownActionItem();
-        var manager = new BrutileLayerManager(map, dropDown);
-        // (Internal members are reached by reflection: InternalsVisibleTo items are not emitted while GenerateAssemblyInfo is false.)
-
-        BruTileLayer ortho = layer("Orthophoto");
-        manager.AddBrutileLayerInfo(ortho, "o", PelsaVexEnums.Orthophoto);
-        map.Layers.Insert(0, ortho);
-
-        var group = new BrutileLayerMapGroup(PelsaVexEnums.Natura2000) { LegendText = "Natura2000" };
-        typeof(BrutileLayerManager).GetMethod("AddMapGroupBrutileLayerInfo", BindingFlags.NonPublic | BindingFlags.Instance)
-            .Invoke(manager, new object[] { group, PelsaVexEnums.Natura2000 });
-        foreach (BruTileLayer child in new[] { layer("SPA"), layer("SCI") })
+        [Fact]
+        public void P10_EnumToolStripComboBoxListsLocalizedNamesAndFollowsTheSelection()
         {
-            group.Layers.Add(child);
-            manager.AddBrutileLayerInfo(child, child.LegendText, PelsaVexEnums.Natura2000, group);
+            using var box = new KeyedComboBox { EnumType = typeof(PelsaVexEnums) };
+            Assert.Equal(ResourceEnumConverter.GetValues(typeof(PelsaVexEnums)).Select(v => v.Value), box.Items.Cast<string>());
+            Assert.Equal("Other layer", box.Items[9]);
+            Assert.Null(ResourceEnumConverter.ConvertToString(FileAccess.Read));
+
+            box.SelectedIndex = 4;
+            Assert.Equal(PelsaVexEnums.Orthophoto, box.SelectedValue);
+            box.SelectedValue = PelsaVexEnums.Natura2000;
+            Assert.Equal("Natura 2000", box.SelectedItem);
+            box.Press(Keys.Delete);
+            Assert.Null(box.SelectedValue);
+            Assert.Equal(-1, box.SelectedIndex);
         }
-        map.Layers.Insert(0, group);
 
-        BruTileLayer topo = layer("Topowebb");
-        manager.AddBrutileLayerInfo(topo, "t", PelsaVexEnums.Topowebb);
-        map.Layers.Insert(0, topo);
+        [Fact]
+        public void BrutileLayerManager_KeepsInfosAndSelectionInStepWithTheMap()
+        {
+            using var map = new Map();
+            var dropDown = new DropDownActionItem();
+            var manager = new BrutileLayerManager(map, dropDown);
 
-        // The group's info comes before its layers' infos.
-        Assert.Equal(new[] { true, false, false }, manager.GetBrutileLayerInfos(PelsaVexEnums.Natura2000).Select(i => i.IsMapGroup));
+            BruTileLayer ortho = layer("Orthophoto");
+            manager.AddBrutileLayerInfo(ortho, "o", PelsaVexEnums.Orthophoto);
+            map.Layers.Insert(0, ortho);
 
-        // Removing the selected layer selects the last remaining background map.
-        dropDown.SelectedItem = "Topowebb";
-        map.Layers.Remove(topo);
-        Assert.Equal("Orthophoto", dropDown.SelectedItem);
+            var group = new BrutileLayerMapGroup(PelsaVexEnums.Natura2000) { LegendText = "Natura2000" };
+            manager.AddMapGroupBrutileLayerInfo(group, PelsaVexEnums.Natura2000);
+            foreach (BruTileLayer child in new[] { layer("SPA"), layer("SCI") })
+            {
+                group.Layers.Add(child);
+                manager.AddBrutileLayerInfo(child, child.LegendText, PelsaVexEnums.Natura2000, group);
+            }
+            map.Layers.Insert(0, group);
 
-        // Removing a group removes its infos and those of its layers.
-        map.Layers.Remove(group);
-        Assert.Equal(new IMapLayer[] { ortho }, manager.GetInfos().Select(i => i.GetLayer()));
+            BruTileLayer topo = layer("Topowebb");
+            manager.AddBrutileLayerInfo(topo, "t", PelsaVexEnums.Topowebb);
+            map.Layers.Insert(0, topo);
 
-        // Removing the last one clears the selection.
-        map.Layers.Remove(ortho);
-        Assert.False(manager.HasData());
-        Assert.Null(dropDown.SelectedItem);
+            // The group's info comes before its layers' infos.
+            Assert.Equal(new[] { true, false, false }, manager.GetBrutileLayerInfos(PelsaVexEnums.Natura2000).Select(i => i.IsMapGroup));
+
+            // Removing the selected layer selects the last remaining background map.
+            dropDown.SelectedItem = "Topowebb";
+            map.Layers.Remove(topo);
+            Assert.Equal("Orthophoto", dropDown.SelectedItem);
+
+            // Removing a group removes its infos and those of its layers.
+            map.Layers.Remove(group);
+            Assert.Equal(new IMapLayer[] { ortho }, manager.GetInfos().Select(i => i.GetLayer()));
+
+            // Removing the last one clears the selection.
+            map.Layers.Remove(ortho);
+            Assert.False(manager.HasData());
+            Assert.Null(dropDown.SelectedItem);
+        }
+
+        #endregion
+
+        #region Helpers
+
+        private static BruTileLayer layer(string legendText) =>
+            new BruTileLayer(new WmtsLayerConfiguration(Path.GetTempPath(), legendText, new HttpTileSource(new TileSchema(), null, legendText)));
+
+        /// <summary>Lets a test press a key in the box.</summary>
+        private sealed class KeyedComboBox : EnumToolStripComboBox
+        {
+            public void Press(Keys key) => OnKeyDown(new KeyEventArgs(key));
+        }
+
+        #endregion
     }
-
-    #endregion
-
-    #region Helpers
-
-    private static BruTileLayer layer(string legendText) =>
-        new BruTileLayer(new WmtsLayerConfiguration(Path.GetTempPath(), legendText, new HttpTileSource(new TileSchema(), null, legendText)));
-
-    /// <summary>Lets a test press a key in the box.</summary>
-    private sealed class KeyedComboBox : EnumToolStripComboBox
-    {
-        public void Press(Keys key) => OnKeyDown(new KeyEventArgs(key));
-    }
-
-    #endregion
 }

@@ -2,16 +2,17 @@
 using System;
 using System.Windows.Forms;
 
-namespace Host;
-
-/// <summary>The example's entry.</summary>
-public static class Program
+namespace Host
 {
-    /// <summary>Runs the main window.</summary>
-    [STAThread]
-    public static void Main()
+    /// <summary>The example's entry.</summary>
+    public static class Program
     {
-        Application.EnableVisualStyles();
-        Application.Run(new MainForm());
+        /// <summary>Runs the main window.</summary>
+        [STAThread]
+        public static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.Run(new MainForm());
+        }
     }
 }

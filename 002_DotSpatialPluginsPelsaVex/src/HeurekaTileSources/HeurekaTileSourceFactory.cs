@@ -6,6 +6,7 @@ using BruTile;
 using BruTile.Web;
 using BruTile.Wms;
 using DotSpatial.Plugins.PelsaVex;
+using DotSpatial.Plugins.PelsaVex.WMS;
 
 namespace DotSpatial.Plugins.HeurekaTileSources
 {
@@ -78,7 +79,7 @@ namespace DotSpatial.Plugins.HeurekaTileSources
                 return new EmptyTileSource($"{mapName}: the map service did not answer ({ex.Message}).");
             }
 
-            var named = flatten(capabilities.Capability.Layer).Where(l => !string.IsNullOrEmpty(l.Name)).ToList();
+            var named = WmsInfo.AllLayers(capabilities.Capability.Layer).Where(l => !string.IsNullOrEmpty(l.Name)).ToList();
             var layers = layerNames.Select(n => named.FirstOrDefault(l => l.Name == n)).ToList();
             if (layers.Any(l => l == null))
             {
@@ -97,9 +98,6 @@ namespace DotSpatial.Plugins.HeurekaTileSources
             }
             return TileSource(schema, schema.LayerNames, false);
         }
-
-        private static IEnumerable<Layer> flatten(Layer layer) =>
-            layer == null ? Enumerable.Empty<Layer>() : new[] { layer }.Concat(layer.ChildLayers.SelectMany(flatten));
 
         #endregion
     }
