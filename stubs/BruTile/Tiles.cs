@@ -47,14 +47,6 @@ namespace BruTile
         public double Width => MaxX - MinX;
 
         public double Height => MaxY - MinY;
-
-        /// <summary>
-        /// True when the two rectangles share more than an edge.
-        /// </summary>
-        public bool Intersects(TileExtent other)
-        {
-            return MinX < other.MaxX && other.MinX < MaxX && MinY < other.MaxY && other.MinY < MaxY;
-        }
     }
 
     /// <summary>

@@ -11,8 +11,6 @@ namespace BruTile.Cache
     {
         void Add(TileIndex index, T tile);
 
-        void Remove(TileIndex index);
-
         T Find(TileIndex index);
     }
 
@@ -48,17 +46,6 @@ namespace BruTile.Cache
                         _tiles.Remove(_order.First.Value);
                         _order.RemoveFirst();
                     }
-                }
-            }
-        }
-
-        public void Remove(TileIndex index)
-        {
-            lock (_tiles)
-            {
-                if (_tiles.Remove(index))
-                {
-                    _order.Remove(index);
                 }
             }
         }

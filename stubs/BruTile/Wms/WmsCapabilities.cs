@@ -97,8 +97,7 @@ namespace BruTile.Wms
             var layer = new Layer
             {
                 Name = Xml.Text(element, "Name"), Title = Xml.Text(element, "Title"), Abstract = Xml.Text(element, "Abstract"),
-                Style = Xml.Children(element, "Style").Select(s => new Style
-                    { Name = Xml.Text(s, "Name"), Title = Xml.Text(s, "Title"), Abstract = Xml.Text(s, "Abstract") }).ToList(),
+                Style = Xml.Children(element, "Style").Select(s => new Style { Name = Xml.Text(s, "Name") }).ToList(),
                 CRS = Xml.Children(element, "CRS").Concat(Xml.Children(element, "SRS"))
                     .SelectMany(c => c.Value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                     .Concat(parent?.CRS ?? new List<string>()).Distinct().ToList(),
@@ -136,10 +135,6 @@ namespace BruTile.Wms
     {
         /// <summary>The name used in requests.</summary>
         public string Name { get; set; }
-        /// <summary>The title.</summary>
-        public string Title { get; set; }
-        /// <summary>The abstract.</summary>
-        public string Abstract { get; set; }
     }
 
     /// <summary>Finds elements and attributes by local name.</summary>
