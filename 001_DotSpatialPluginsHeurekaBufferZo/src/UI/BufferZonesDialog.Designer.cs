@@ -207,7 +207,7 @@ namespace Teldevex.Heureka.Geoprocessing.UI.BufferZones
             // 
             // _browseColumn
             // 
-            this._browseColumn.HeaderText = "";
+            this._browseColumn.HeaderText = " ";
             this._browseColumn.Text = "...";
             this._browseColumn.UseColumnTextForButtonValue = true;
             this._browseColumn.Width = 30;
