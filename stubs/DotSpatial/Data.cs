@@ -11,9 +11,6 @@ namespace DotSpatial.Data
     /// <summary>A rectangle in map units.</summary>
     public class Extent
     {
-        /// <summary>Makes an empty extent.</summary>
-        public Extent() { }
-
         /// <summary>Makes an extent from its corners.</summary>
         public Extent(double minX, double minY, double maxX, double maxY)
         {
