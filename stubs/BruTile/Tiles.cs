@@ -105,6 +105,5 @@ namespace BruTile.Predefined
     /// </summary>
     public enum KnownTileSource
     {
-        OpenStreetMap
     }
 }
