@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DotSpatial.Controls;
@@ -133,19 +132,6 @@ namespace Tests
         #region Helpers
 
         private static string name(PelsaVexEnums map) => ResourceEnumConverter.ConvertToString(map);
-
-        /// <summary>Draws the map as the screen would and tells whether any pixel is coloured.</summary>
-        private static bool drawsSomething(Map map)
-        {
-            using (var bitmap = new Bitmap(map.Width, map.Height))
-            {
-                map.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
-                for (int x = 0; x < bitmap.Width; x += 7)
-                    for (int y = 0; y < bitmap.Height; y += 7)
-                        if (bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb()) return true;
-                return false;
-            }
-        }
 
         #endregion
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -6,6 +7,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using DotSpatial.Controls;
 using S = DotSpatial.Plugins.PelsaVex.Properties.Settings;
 
 namespace Tests
@@ -71,6 +73,19 @@ namespace Tests
         /// <summary>The text of a message box (Mono keeps it in a field; it draws the text itself).</summary>
         protected static string messageOf(Form box) =>
             box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box) as string ?? box.Text;
+
+        /// <summary>Draws the map as the screen would and tells whether any pixel is coloured.</summary>
+        protected static bool drawsSomething(Map map)
+        {
+            using (var bitmap = new Bitmap(map.Width, map.Height))
+            {
+                map.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
+                for (int x = 0; x < bitmap.Width; x += 7)
+                    for (int y = 0; y < bitmap.Height; y += 7)
+                        if (bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb()) return true;
+                return false;
+            }
+        }
 
         protected static void waitFor(Func<bool> condition)
         {

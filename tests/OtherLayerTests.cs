@@ -55,6 +55,8 @@ namespace Tests
             pick(form, R.PelsaVexEnums_OtherLayer);
             Assert.Equal(2, listed);
             Assert.Contains("3006", Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource.Schema.Srs);
+            form.Map.Layers[1].Checked = false; // the WMS layer added before
+            Assert.True(drawsSomething(form.Map), "the WMTS tiles are drawn");
             Assert.Contains("Topo|" + _url + "topowebb/key/wmts", File.ReadAllText(Path.Combine(_saved, "wmts.config")));
         }
 
@@ -103,6 +105,8 @@ namespace Tests
             Assert.Equal(wms.Layer.Title, Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource.Name);
             pick(form, wmts);
             Assert.Same(wmts.TileSource, Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource);
+            form.Map.Layers[1].Checked = false; // the WMS layer picked before
+            Assert.True(drawsSomething(form.Map), "the saved WMTS layer's tiles are drawn");
         }
 
         #region Helpers

@@ -28,8 +28,8 @@ namespace BruTile.Wmts
     public static class WmtsParser
     {
         /// <summary>
-        /// A tile source per layer, style and tile matrix set. The axis order says if TopLeftCorner is northing
-        /// first: always (Geographic), never (Natural), for EPSG:3006 and geographic CRSs (CRS).
+        /// A tile source per layer, style and tile matrix set. The axis order says how bounding boxes are read; this
+        /// stand-in reads none. TopLeftCorner is read in its CRS's axis order (northing first for EPSG:3006 and geographic CRSs).
         /// </summary>
         public static IEnumerable<ITileSource> Parse(Stream source, BoundingBoxAxisOrderInterpretation axisOrder)
         {
@@ -52,7 +52,7 @@ namespace BruTile.Wmts
                         Style = style, Name = set, Format = Xml.Text(layer, "Format") ?? "image/png"
                     };
                     schema.LayerTitles = new List<string> { schema.Title };
-                    List<string> matrixIds = readMatrixSet(matrixSets[set], axisOrder, schema);
+                    List<string> matrixIds = readMatrixSet(matrixSets[set], schema);
                     string name = schema.Title + (styles.Count > 1 ? " " + style : "") + (sets.Count > 1 ? " " + set : "");
                     result.Add(new HttpTileSource(schema, new WmtsRequest(info => tileUri(template, kvpUrl, schema, matrixIds, info)), name));
                 }
@@ -61,14 +61,13 @@ namespace BruTile.Wmts
         }
 
         /// <summary>Fills Srs, Resolutions (scale * 0.28 mm a pixel), Extent; gives the matrix ids.</summary>
-        private static List<string> readMatrixSet(XElement set, BoundingBoxAxisOrderInterpretation axisOrder, WmtsTileSchema schema)
+        private static List<string> readMatrixSet(XElement set, WmtsTileSchema schema)
         {
             string crs = Xml.Text(set, "SupportedCRS") ?? "";
             bool isEpsg = int.TryParse(crs.Split(':', '/').Last(s => s.Length > 0), out int epsg);
             schema.Srs = isEpsg ? "EPSG:" + epsg : crs;
             bool geographic = isEpsg && epsg >= 4000 && epsg < 5000;
-            bool northingFirst = axisOrder == BoundingBoxAxisOrderInterpretation.Geographic
-                || (axisOrder == BoundingBoxAxisOrderInterpretation.CRS && (geographic || epsg == 3006));
+            bool northingFirst = geographic || epsg == 3006;
             var ids = new List<string>();
             foreach (XElement matrix in Xml.Children(set, "TileMatrix"))
             {
