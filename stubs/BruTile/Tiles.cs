@@ -93,7 +93,6 @@ namespace BruTile
     public enum BoundingBoxAxisOrderInterpretation
     {
         Natural,
-        Geographic,
         CRS
     }
 }
