@@ -57,10 +57,16 @@ namespace Tests
 
         protected static ToolStripComboBox combo(Host.MainForm form) => (ToolStripComboBox)form.HeaderStrip.Items["PelsaVexDropDown"];
 
-        /// <summary>Presses the drop-down's box with the mouse.</summary>
-        protected static void press(Host.MainForm form) =>
+        /// <summary>
+        /// Presses the drop-down's box with the mouse. What the plug-in awaits then comes back on this thread, as under the
+        /// host's Application.Run (xunit's own context would run it on another thread).
+        /// </summary>
+        protected static void press(Host.MainForm form)
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(combo(form).ComboBox, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+        }
 
         /// <summary>Picks an item in the open drop-down list, which then closes.</summary>
         protected static void pick(Host.MainForm form, object item)

@@ -23,6 +23,10 @@ namespace Tests
             string editedServer = null, details = null;
             Ui.OnNextForm(dialog =>
             {
+                click(dialog, "btnAddWms"); // no connection yet: nothing to add
+                Ui.OnNextForm(f => fillWms(f, "Vagkartan", "EPSG:3006"));
+                click(dialog, "_btnNewWmsConnection");
+                click(dialog, "_buttonDeleteWms"); // the only connection
                 Ui.OnNextForm(f => fillWms(f, "Ortofoto", "EPSG:3006"));
                 click(dialog, "_btnNewWmsConnection");
                 Ui.OnNextForm(f => { editedServer = find(f, "tbServer").Text; fillWms(f, "Ortofoto", "EPSG:3857"); });
@@ -39,9 +43,14 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(_saved, "PelsaVexWms.bin")));
 
             int listed = 0;
+            string failure = null, refilled = null;
             Ui.OnNextForm(dialog =>
             {
                 ((TabControl)find(dialog, "_tabControlConfiguration")).SelectedIndex = 1;
+                Ui.OnNextForm(f => { find(f, "tbName").Text = "Gone"; find(f, "tbUrl").Text = _url + "gone/wmts"; click(f, "btnOK"); });
+                click(dialog, "btnNewWmts");
+                Ui.OnNextForm(box => { failure = messageOf(box); box.Close(); });
+                waitFor(() => failure != null);
                 Ui.OnNextForm(f => { find(f, "tbName").Text = "Topo"; find(f, "tbUrl").Text = _url + "topowebb/key/wmts"; click(f, "btnOK"); });
                 click(dialog, "btnNewWmts");
                 var layers = (ListView)find(dialog, "lvwWmtsLayers");
@@ -50,9 +59,13 @@ namespace Tests
                 listed = layers.Items.Count;
                 layers.Items.Cast<ListViewItem>().First(i => i.SubItems[6].Text.Contains("3006")).Selected = true;
                 click(dialog, "btnAddWmts");
+                Ui.OnNextForm(box => { refilled = messageOf(box); box.Close(); });
                 click(dialog, "btnOk");
             });
             pick(form, R.PelsaVexEnums_OtherLayer);
+            waitFor(() => refilled != null);
+            Assert.Equal("Something is wrong with the connection", failure);
+            Assert.Contains("404", refilled); // the drop-down's refill tells of the saved connection that fails
             Assert.Equal(2, listed);
             Assert.Contains("3006", Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource.Schema.Srs);
             form.Map.Layers[1].Checked = false; // the WMS layer added before
@@ -87,11 +100,19 @@ namespace Tests
         {
             var wms = new WmsInfo { ServerUrl = _url + "lmv/wms", CRS = "EPSG:3006", WmsCapabilities = WmsInfo.ReadCapabilities(_url + "lmv/wms", null) };
             wms.Layer = WmsInfo.AllLayers(wms.WmsCapabilities.Capability.Layer).First(l => l.Name == "Vagkartan");
-            Directory.CreateDirectory(_saved);
-            using (var file = File.Create(Path.Combine(_saved, "PelsaVexWms.bin")))
-                new BinaryFormatter().Serialize(file, new List<WmsInfoInfo> { new WmsInfoInfo(wms) });
             var topo = new WmtsConnectionInfo { Name = "Topo", Url = _url + "topowebb/key/wmts" };
             WmtsConnectionInfo.WriteToFile(topo, new[] { topo });
+
+            using (var broken = new Host.MainForm())
+            {
+                string failure = null;
+                File.WriteAllText(Path.Combine(_saved, "PelsaVexWms.bin"), "not a connection list");
+                Ui.OnNextForm(box => { failure = messageOf(box); box.Close(); });
+                press(broken);
+                Assert.NotNull(failure);
+            }
+            using (var file = File.Create(Path.Combine(_saved, "PelsaVexWms.bin")))
+                new BinaryFormatter().Serialize(file, new List<WmsInfoInfo> { new WmsInfoInfo(wms) });
 
             using var form = new Host.MainForm();
             press(form);
@@ -107,6 +128,12 @@ namespace Tests
             Assert.Same(wmts.TileSource, Assert.IsType<BruTileLayer>(form.Map.Layers[0]).Configuration.TileSource);
             form.Map.Layers[1].Checked = false; // the WMS layer picked before
             Assert.True(drawsSomething(form.Map), "the saved WMTS layer's tiles are drawn");
+
+            // OK on the WMS tab keeps the WMTS connections that the dialog never read.
+            Ui.OnNextForm(dialog => click(dialog, "btnOk"));
+            pick(form, R.PelsaVexEnums_OtherLayer);
+            waitFor(() => items.OfType<TileSourceContainer>().Count() == 2);
+            Assert.Contains("Topo|", File.ReadAllText(Path.Combine(_saved, "wmts.config")));
         }
 
         #region Helpers

@@ -60,6 +60,10 @@ namespace Tests
             Assert.Equal(PelsaVexEnums.Orthophoto, box.SelectedValue);
             box.SelectedValue = PelsaVexEnums.Natura2000;
             Assert.Equal("Natura 2000", box.SelectedItem);
+            box.SelectedValues = new object[] { PelsaVexEnums.Montane, PelsaVexEnums.Roadmap };
+            Assert.Equal(-1, box.SelectedIndex);
+            Assert.Equal(PelsaVexEnums.Montane, box.SelectedValue);
+            box.SelectedIndex = 1;
             box.Press(Keys.Delete);
             Assert.Null(box.SelectedValue);
             Assert.Equal(-1, box.SelectedIndex);
@@ -105,6 +109,14 @@ namespace Tests
             map.Layers.Remove(ortho);
             Assert.False(manager.HasData());
             Assert.Null(dropDown.SelectedItem);
+
+            // A background map that the user moved above the data layers: the next ones are still tracked.
+            foreach (string data in new[] { "a", "b", "c" }) map.Layers.Add(new MapGroup { LegendText = data });
+            manager.AddBrutileLayerInfo(ortho, "o", PelsaVexEnums.Orthophoto);
+            map.Layers.Add(ortho);
+            manager.AddBrutileLayerInfo(topo, "t", PelsaVexEnums.Topowebb);
+            manager.AddMapGroupBrutileLayerInfo(group, PelsaVexEnums.Natura2000);
+            Assert.Equal(3, manager.GetInfos().Count);
         }
 
         #endregion

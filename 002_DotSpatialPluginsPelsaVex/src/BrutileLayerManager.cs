@@ -195,12 +195,12 @@ namespace DotSpatial.Plugins.PelsaVex
 			var newLayerInfo = new BrutileLayerInfo(l, l.LegendText, tileSource, tempFileSubDir, comboBoxSelectedItem, mapGroup, _webMapDictStringToEnum);
 			var index = getIndexOfTopMostWebMap();
 			// An equal info is replaced rather than duplicated. The index is taken from the map's
-			// layer order, so it can exceed the list length and make Insert throw.
+			// layer order, so it is kept within the list length.
 			if (_backgroundLayerInfos.Any(s => s.Equals(newLayerInfo))) {
 				var entry = _backgroundLayerInfos.First(s => s.Equals(newLayerInfo));
 				_backgroundLayerInfos.Remove(entry);
 			}
-			_backgroundLayerInfos.Insert(index, newLayerInfo);
+			_backgroundLayerInfos.Insert(Math.Min(index, _backgroundLayerInfos.Count), newLayerInfo);
 		}
 
 		internal void AddMapGroupBrutileLayerInfo(BrutileLayerMapGroup mapGrp, PelsaVexEnums comboBoxSelectedItem) {
@@ -212,7 +212,7 @@ namespace DotSpatial.Plugins.PelsaVex
 				var entry = _backgroundLayerInfos.First(s => s.Equals(newLayerInfo));
 				_backgroundLayerInfos.Remove(entry);
 			}
-			_backgroundLayerInfos.Insert(index, newLayerInfo);
+			_backgroundLayerInfos.Insert(Math.Min(index, _backgroundLayerInfos.Count), newLayerInfo);
 		}
 
 		/// <summary>

@@ -55,7 +55,7 @@ namespace DotSpatial.Plugins.PelsaVex
         /// </summary>
         [Category("Heureka")]
 		[Description("a value indicating if selection of multiple values is valid or not")]
-		[DefaultValue(true)]
+		[DefaultValue(false)]
 		public bool MultipleSelect
 		{
 			get { return _multipleSelect; }
@@ -140,6 +140,8 @@ namespace DotSpatial.Plugins.PelsaVex
 			{
 				clearMultiSelection();
 				_selectedValue = null;
+				SelectedIndex = -1;
+				_selectedValues = value;
 			}
 		}
 
@@ -338,9 +340,8 @@ namespace DotSpatial.Plugins.PelsaVex
 
 		private void comboBox_KeyDown(object sender, KeyEventArgs e) {
 			if (e.KeyCode == Keys.Delete) {
-				// Pressing Delete clears the selection. The setter ignores the assigned list.
+				// Pressing Delete clears the selection.
 				SelectedValues = new List<object>();
-				SelectedIndex = -1;
 			} 
 		}
 		#endregion

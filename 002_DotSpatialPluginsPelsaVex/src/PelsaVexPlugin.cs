@@ -10,6 +10,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using BruTile;
 using BruTile.Cache;
@@ -94,7 +95,7 @@ namespace DotSpatial.Plugins.PelsaVex
         {
             Assembly currentAssembly = _assembly ?? Assembly.GetExecutingAssembly();
             _assembly = currentAssembly;
-            if (args.Name == currentAssembly.FullName.Split(',')[0]) return currentAssembly;
+            if (args.Name.Split(',')[0] == currentAssembly.FullName.Split(',')[0]) return currentAssembly;
             return null;
         }
 
@@ -263,6 +264,8 @@ namespace DotSpatial.Plugins.PelsaVex
 
             App.SerializationManager.Serializing -= HandleSerializing;
             App.SerializationManager.Deserializing -= HandleDeserializing;
+            ((Map)App.Map).ProjectionChanged -= projectionChanged;
+            AppDomain.CurrentDomain.UnhandledException -= CurrentDomainOnUnhandledException;
             BrutileLayerManager.RemoveTempfiles();
             base.Deactivate();
         }
@@ -338,7 +341,7 @@ namespace DotSpatial.Plugins.PelsaVex
 
         }
 
-        private void addServices()
+        private async void addServices()
         {
             if (_ignore)
             {
@@ -392,8 +395,8 @@ namespace DotSpatial.Plugins.PelsaVex
 
 
 
-                fillDropDownWithConfiguredConnection();
                 _ignore = true;
+                await fillDropDownWithConfiguredConnection();
             }
             catch (Exception ex)
             {
@@ -983,7 +986,7 @@ namespace DotSpatial.Plugins.PelsaVex
         /// <summary>
         /// Parses the Filesystem and build the wmslayer ,groups and wmtsservice Elements
         /// </summary>
-        private async void fillDropDownWithConfiguredConnection()
+        private async Task fillDropDownWithConfiguredConnection()
         {
             string appData = Path.Combine(Application.LocalUserAppDataPath, "BruTileLayer");
             if (!Directory.Exists(appData))
@@ -992,7 +995,7 @@ namespace DotSpatial.Plugins.PelsaVex
             }
             string wmsFilePath = Path.Combine(appData, "PelsaVexWms.bin");
 
-            _wmsInfoList = new BindingList<WmsInfo>();
+            var wmsInfoList = _wmsInfoList = new BindingList<WmsInfo>();
 
             _wmsInfoInfoList = new List<WmsInfoInfo>();
             if (File.Exists(wmsFilePath))
@@ -1014,6 +1017,8 @@ namespace DotSpatial.Plugins.PelsaVex
             foreach (WmtsConnectionInfo conInfo in wmtsConInfos)
             {
                 ICollection<ITileSource> tileSources = await conInfo.GetTileSources();
+                // A later fill has started over while this one waited.
+                if (wmsInfoList != _wmsInfoList) return;
                 foreach (ITileSource tileSource in tileSources)
                 {
                     _combo.Items.Insert(_combo.Items.Count - 1, new TileSourceContainer(conInfo, tileSource));
@@ -1025,7 +1030,11 @@ namespace DotSpatial.Plugins.PelsaVex
         {
             foreach (WmsInfo wms in _wmsInfoList)
             {
-                _combo.Items.Remove(wms.Layer.Title);
+                _combo.Items.Remove(wms);
+            }
+            foreach (TileSourceContainer container in _combo.Items.OfType<TileSourceContainer>().ToList())
+            {
+                _combo.Items.Remove(container);
             }
             _combo.Items.Remove(Resources.PelsaVexEnums_OtherLayer);
         }

@@ -53,18 +53,21 @@ namespace DotSpatial.Plugins.PelsaVex.WMS
 
         /// <summary>
         /// Draws the exception message as black text on a width×height bitmap. A new Bitmap is
-        /// built from the saved PNG because the drawn image is disposed when the using block ends.
+        /// copied from the saved PNG because the drawn image is disposed when the using block ends,
+        /// and a Bitmap read from a stream needs the stream as long as it lives.
         /// </summary>
         protected static Bitmap ExceptionToBitmap(Exception ex, int width, int height)
         {
             using (var image = new Bitmap(width, height))
             {
                 using (Graphics graphics = Graphics.FromImage(image))
+                using (var font = new Font(FontFamily.GenericSansSerif, 14))
+                using (var brush = new SolidBrush(Color.Black))
                 {
                     graphics.DrawString(
                         ex.Message,
-                        new Font(FontFamily.GenericSansSerif, 14),
-                        new SolidBrush(Color.Black),
+                        font,
+                        brush,
                         new RectangleF(0, 0, width, height));
                 }
 
@@ -72,7 +75,10 @@ namespace DotSpatial.Plugins.PelsaVex.WMS
                 {
                     image.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Png);
 
-                    return new Bitmap(memoryStream);
+                    using (var saved = new Bitmap(memoryStream))
+                    {
+                        return new Bitmap(saved);
+                    }
                 }
             }
         }

@@ -226,6 +226,7 @@ namespace DotSpatial.Plugins.PelsaVex.WMTS
                 return _cachedTileSources;
             }
 
+            string requested = ToConnectionInfoLine();
             var webRequest = (HttpWebRequest)WebRequest.Create(WmsUriFixer.ConstructCapabilitiesUri(Url, "wmts"));
             // Credentials are sent only when a username is set.
             if (!string.IsNullOrEmpty(Username))
@@ -245,9 +246,10 @@ namespace DotSpatial.Plugins.PelsaVex.WMTS
                 }
             }
             // The cache is updated only after a successful parse. A failed request throws and
-            // leaves _changed as it was, so the next call tries again.
+            // leaves _changed as it was, so the next call tries again. A value changed while the
+            // request was awaited leaves the cache stale.
             _cachedTileSources = tileSources;
-            _changed = false;
+            _changed = ToConnectionInfoLine() != requested;
             return tileSources;
         }
     }

@@ -5,6 +5,7 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
     using System.ComponentModel;
     using System.IO;
     using System.Runtime.Serialization.Formatters.Binary;
+    using System.Threading.Tasks;
     using System.Windows.Forms;
     using global::BruTile;
     using global::BruTile.Cache;
@@ -76,7 +77,7 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
 
         private BruTileLayer getWms()
         {
-            if (this.Map == null)
+            if (this.Map == null || this.TileSource == null)
             {
                 return null;
             }
@@ -292,7 +293,8 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
             {
                 this._cboWms.DataSource = this._wmsInfoList;
                 this._cboWms.DisplayMember = "Layer";
-                this._cboWms.Format += delegate (object s, ListControlConvertEventArgs e) { e.Value = ((BruTile.Wms.Layer)e.Value).Title; };
+                this._cboWms.Format -= this.cboWms_Format;
+                this._cboWms.Format += this.cboWms_Format;
 
                 if (this._cboWms.Items.Count > 0)
                 {
@@ -304,6 +306,10 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
 
         #region wms
 
+        private void cboWms_Format(object s, ListControlConvertEventArgs e)
+        {
+            e.Value = ((BruTile.Wms.Layer)e.Value).Title;
+        }
 
         private void pelsaVexDialog_Load(object sender, EventArgs e)
         {
@@ -338,8 +344,10 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
                 return;
             }
 
-            this._wmsInfoList.RemoveAt(this._cboWms.SelectedIndex);
-            this._wmsInfoInfoList.RemoveAt(this._cboWms.SelectedIndex);
+            // Removing from the bound list moves the combo's selection, so the index is read first.
+            int index = this._cboWms.SelectedIndex;
+            this._wmsInfoList.RemoveAt(index);
+            this._wmsInfoInfoList.RemoveAt(index);
             this.writeSettingsWms();
             this.connectWms();
         }
@@ -391,6 +399,13 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
 
         private void writeSettingsWmts()
         {
+            // The combo is filled only when the WMTS tab is opened, and no connection is ever taken
+            // out of it, so an empty combo means the saved connections were never read.
+            if (this.cboWmts.Items.Count == 0)
+            {
+                return;
+            }
+
             var connectionInfos = new List<WmtsConnectionInfo>();
             foreach (var items in this.cboWmts.Items)
             {
@@ -403,7 +418,7 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
             WmtsConnectionInfo.WriteToFile(this.cboWmts.SelectedItem as WmtsConnectionInfo, connectionInfos);
         }
 
-        private async void fillTree(WmtsConnectionInfo connectionInfo)
+        private async Task fillTree(WmtsConnectionInfo connectionInfo)
         {
             this.lvwWmtsLayers.Items.Clear();
             
@@ -438,7 +453,7 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
             this.connectWmts();
         }
 
-        private void connectWmts()
+        private async void connectWmts()
         {
             if (this.cboWmts.Items.Count == 0)
             {
@@ -458,7 +473,7 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
             var info = (WmtsConnectionInfo)this.cboWmts.SelectedItem;
             try
             {
-                this.fillTree(info);
+                await this.fillTree(info);
                 this.selectFirstWmtsLayer();
             }
             catch (UriFormatException)
