@@ -34,12 +34,12 @@ namespace DotSpatial.Plugins.PelsaVex
 				ToDictionary(s => (PelsaVexEnums)s.Key, s => s.Value);
 			// Any removal from the map frame, including one made by the user, also cleans up the
 			// matching infos.
-			map.MapFrame.LayerRemoved += layerRenoved;
+			map.MapFrame.LayerRemoved += layerRemoved;
 
 
 		}
 
-		private void layerRenoved(object sender, LayerEventArgs e) {
+		private void layerRemoved(object sender, LayerEventArgs e) {
 			removeFromBrutileLayersInfos(e.Layer);
 		}
 
@@ -52,8 +52,8 @@ namespace DotSpatial.Plugins.PelsaVex
 				if (_backgroundLayerInfos.Count > 0) {
 					removeLayerFromBrutileLayersInfos(layer);
 				}
-			} else if (layer is BrutileLayerMapGroup) {
-				foreach (var l in ((BrutileLayerMapGroup) layer).Layers) {
+			} else if (layer is BrutileLayerMapGroup mapGroup) {
+				foreach (var l in mapGroup.Layers) {
 					if (l is BruTileLayer) {
 						removeLayerFromBrutileLayersInfos(l);
 					}
