@@ -7,9 +7,9 @@ namespace DotSpatial.Plugins.PelsaVex.WMTS
 {
     public static class BrutileLayerHelper
     {
-        public static BruTileLayer CreateBrutileLayer(TileSourceContainer tileSource)
+        public static BruTileLayer CreateBrutileLayer(TileSourceContainer tileSourceContainer)
         {   
-            return new BruTileLayer(createWmts(tileSource.ConnectionInfo.Name, tileSource.TileSource));
+            return new BruTileLayer(createWmts(tileSourceContainer.ConnectionInfo.Name, tileSourceContainer.TileSource));
         }
 
         private static IConfiguration createWmts(string hostName, ITileSource tileSource)

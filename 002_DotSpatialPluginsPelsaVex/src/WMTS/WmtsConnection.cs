@@ -24,7 +24,7 @@ namespace DotSpatial.Plugins.PelsaVex.WMTS
         /// <summary>
         /// Gets a connection made from the fields, or sets the fields from a connection.
         /// </summary>
-        public WmtsConnectionInfo WmsConnectionInfo
+        public WmtsConnectionInfo WmtsConnectionInfo
         {
             get
             {

@@ -102,9 +102,9 @@ namespace DotSpatial.Plugins.PelsaVex.WMTS
         /// URL and named after its host. Lines with two to four fields throw
         /// IndexOutOfRangeException, and fields past the fifth are ignored.
         /// </summary>
-        public static WmtsConnectionInfo Parse(string wmsConnectionInfoLine)
+        public static WmtsConnectionInfo Parse(string wmtsConnectionInfoLine)
         {
-            string[] items = wmsConnectionInfoLine.Split('|');
+            string[] items = wmtsConnectionInfoLine.Split('|');
 
             if (items.Length == 1)
             {
@@ -150,12 +150,12 @@ namespace DotSpatial.Plugins.PelsaVex.WMTS
 
         public static IList<WmtsConnectionInfo> ReadFromFile()
         {
-            var wmsConnectionInfos = new List<WmtsConnectionInfo>();
+            var wmtsConnectionInfos = new List<WmtsConnectionInfo>();
             string path = getFilePath();
             
             if (!File.Exists(path))
             {
-                return wmsConnectionInfos;
+                return wmtsConnectionInfos;
             }
 
             using (var textReader = new StreamReader(File.OpenRead(path)))
@@ -167,12 +167,12 @@ namespace DotSpatial.Plugins.PelsaVex.WMTS
                     // include the header that WriteToFile writes.
                     if (!string.IsNullOrEmpty(line) && line.Length >= 7 && !line.StartsWith("#"))
                     {
-                        wmsConnectionInfos.Add(Parse(line));
+                        wmtsConnectionInfos.Add(Parse(line));
                     }
                 }
             }
 
-            return wmsConnectionInfos;
+            return wmtsConnectionInfos;
         }
 
         /// <summary>

@@ -500,7 +500,7 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
             {
                 if (wmtsConnection.ShowDialog() == DialogResult.OK)
                 {
-                    this.cboWmts.Items.Add(wmtsConnection.WmsConnectionInfo);
+                    this.cboWmts.Items.Add(wmtsConnection.WmtsConnectionInfo);
                     this.cboWmts.SelectedIndex = this.cboWmts.Items.Count - 1;
                 }
             }
@@ -521,10 +521,10 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
 
             using (var wmtsConnection = new WmtsConnection())
             {
-                wmtsConnection.WmsConnectionInfo = (WmtsConnectionInfo)this.cboWmts.SelectedItem;
+                wmtsConnection.WmtsConnectionInfo = (WmtsConnectionInfo)this.cboWmts.SelectedItem;
                 if (wmtsConnection.ShowDialog() == DialogResult.OK)
                 {
-                    this.cboWmts.Items[this.cboWmts.SelectedIndex] = wmtsConnection.WmsConnectionInfo;
+                    this.cboWmts.Items[this.cboWmts.SelectedIndex] = wmtsConnection.WmtsConnectionInfo;
                 }
             }
         }
