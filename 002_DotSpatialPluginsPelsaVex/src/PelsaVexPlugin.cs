@@ -44,7 +44,7 @@ namespace DotSpatial.Plugins.PelsaVex
         private const string PelsaVexDropDown = "PelsaVexDropDown";
         private int _comboBoxWidth = 240;
         private Assembly _assembly;
-        private DotSpatial.Projections.ProjectionInfo _currentProjection;
+        private ProjectionInfo _currentProjection;
         private bool _ignore;
         private ToolStripComboBox _combo;
         private bool _showMessage = true;
@@ -736,8 +736,8 @@ namespace DotSpatial.Plugins.PelsaVex
             WmtsLayerConfiguration wmtsLayerConfiguration = null;
             if (clonedSchema != null && wmsLayerNames != null)
             {
-                ITileSource tileSource1 = HeurekaTileSources.HeurekaTileSourceFactory.TileSource(clonedSchema, clonedSchema.LayerNames, false);
-                wmtsLayerConfiguration = new WmtsLayerConfiguration(tilePath, tileSource1.Name, tileSource1);
+                ITileSource clonedTileSource = HeurekaTileSources.HeurekaTileSourceFactory.TileSource(clonedSchema, clonedSchema.LayerNames, false);
+                wmtsLayerConfiguration = new WmtsLayerConfiguration(tilePath, clonedTileSource.Name, clonedTileSource);
             }
             else
             {
@@ -750,9 +750,9 @@ namespace DotSpatial.Plugins.PelsaVex
 
         private bool setProjInfoErrorMessage(string wmsLayerTitle, ITileSource tileSource)
         {
-            if (tileSource != null && tileSource is HeurekaTileSources.EmptyTileSource)
+            if (tileSource is HeurekaTileSources.EmptyTileSource emptyTileSource)
             {
-                var message = ((HeurekaTileSources.EmptyTileSource) tileSource).Message;
+                var message = emptyTileSource.Message;
                 if (_showMessage)
                 {
                     MessageBox.Show(message);
@@ -782,10 +782,9 @@ namespace DotSpatial.Plugins.PelsaVex
                 mapGroup = new BrutileLayerMapGroup(comboBoxItem);
                 mapGroup.LegendText = comboBoxItem.ToString();
             }
-            BrutileLayerMapGroup brutileLayerGroup = mapGroup;
-            _brutileLayerManager.AddMapGroupBrutileLayerInfo(brutileLayerGroup, comboBoxItem);
+            _brutileLayerManager.AddMapGroupBrutileLayerInfo(mapGroup, comboBoxItem);
 
-            return brutileLayerGroup;
+            return mapGroup;
         }
 
         /// <summary>
@@ -918,7 +917,7 @@ namespace DotSpatial.Plugins.PelsaVex
         /// <summary>
         /// Gets or sets the TileCache
         /// </summary>
-        protected BruTile.Cache.ITileCache<byte[]> TileCache { get; set; }
+        protected ITileCache<byte[]> TileCache { get; set; }
 
         /// <summary>
         /// Gets the Wms Layer defined in layerName

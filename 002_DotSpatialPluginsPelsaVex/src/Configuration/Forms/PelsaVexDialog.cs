@@ -99,17 +99,14 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
             {
                 name = this.TileSource.Schema.Name ?? "";
             }
-            var tileSource = this.TileSource;
-            string format = tileSource.Schema.Format.Split('/')[1];
+            string format = this.TileSource.Schema.Format.Split('/')[1];
 
             foreach (var invalidFileNameChar in Path.GetInvalidFileNameChars())
             {
                 name = name.Replace(invalidFileNameChar, '$');
             }
 
-            var result = new WmtsLayerConfiguration(Path.Combine(PelsaVexPlugin.Settings.PermaCacheRoot, "Wmts", name, format), this._labelNameValue.Text, tileSource);
-
-            return result;
+            return new WmtsLayerConfiguration(Path.Combine(PelsaVexPlugin.Settings.PermaCacheRoot, "Wmts", name, format), this._labelNameValue.Text, this.TileSource);
         }
 
 
@@ -407,11 +404,11 @@ namespace DotSpatial.Plugins.PelsaVex.Configuration.Forms
             }
 
             var connectionInfos = new List<WmtsConnectionInfo>();
-            foreach (var items in this.cboWmts.Items)
+            foreach (var item in this.cboWmts.Items)
             {
-                if (items is WmtsConnectionInfo)
+                if (item is WmtsConnectionInfo connectionInfo)
                 {
-                    connectionInfos.Add((WmtsConnectionInfo)items);
+                    connectionInfos.Add(connectionInfo);
                 }
             }
 
